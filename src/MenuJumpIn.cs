@@ -109,6 +109,7 @@ public class MenuJumpIn : MonoBehaviour {
 	}
 
 	private void PitchEffect(float t) {
+		audioSource.pitch = ac.Evaluate(t);
 	}
 
 	private void InvokeNextEffect() {

@@ -105,7 +105,7 @@ public class SatteliteMover : MonoBehaviour
         catch (Exception e)
         {
             // Rethrown with context, keeping the inner exception.
-            throw new Exception("cannot spawn " + name,e);
+            throw new Exception("cannot spawn " + planet.name,e);
         }
     }
 
@@ -201,7 +201,7 @@ public class SatteliteMover : MonoBehaviour
             prefab = spawneblesPrefabs.First(p => p.name.ToLower() == name);
         }
         // A name that already exists gets a suffix. A count of 1 gives the name plus "2".
-        var count = sattelites.Where(x => x.name == name).Count();
+        var count = sattelites.Where(x => Regex.IsMatch(x.name, "^" + Regex.Escape(name) + @"\d*$")).Count();
         var obj = Instantiate(prefab, transform);
         obj.name = obj.name.ToLower();
         var planet = new Planet();
