@@ -1,0 +1,1 @@
+Ephemeris.Create(args).Run();
