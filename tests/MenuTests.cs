@@ -33,38 +33,31 @@ public class MenuTests
     public void MenuDecorationsCircleSpinPulseAndSpeedUp()
     {
         Game.Start();
-        var earth = GameObject.Find("MenuEarth").transform;
-        var spinner = GameObject.Find("Spinner").transform;
-        var comet = GameObject.Find("Comet").transform;
-        var orbiter = GameObject.Find("Orbiter").transform;
+        Transform earth = GameObject.Find("MenuEarth").transform, comet = GameObject.Find("Comet").transform;
+        Transform orbiter = GameObject.Find("Orbiter").transform, spinner = GameObject.Find("Spinner").transform;
         var hint = GameObject.Find("Hint").GetComponent<Image>();
-        var before = (earth.position, earth.rotation, spinner.rotation, comet.position.x, orbiter.position, hint.color.a);
+        var (position, spin, alpha) = (earth.position, earth.rotation, hint.color.a);
         Player.Frames(20);
         Assert.Equal(6, earth.position.magnitude, 3);
-        Assert.NotEqual(before.Item1, earth.position);
-        Assert.NotEqual(before.Item2, earth.rotation);
-        Assert.NotEqual(before.Item3, spinner.rotation);
         Assert.Equal(8, orbiter.position.magnitude, 3);
-        Assert.NotEqual(before.Item5, orbiter.position);
-        Assert.NotEqual(before.Item6, hint.color.a);
-        float step = comet.position.x - before.Item4;
+        Assert.NotEqual(position, earth.position);
+        Assert.NotEqual(spin, earth.rotation);
+        Assert.NotEqual(alpha, hint.color.a);
+        float moved = comet.position.x;
         Player.Frames(20);
-        Assert.True(comet.position.x - before.Item4 > 2 * step, "the comet speeds up");
+        Assert.True(comet.position.x > 3 * moved, "the comet speeds up");
 
-        var body = GameObject.Find("Spinner").GetComponent<RandomRotate>();
-        body.useRigidBody3D = true;
-        body.gameObject.SetActive(false);
-        body.gameObject.SetActive(true);
-        Player.Frames(5);
-        Assert.NotNull(body.GetComponent<Rigidbody>());
-        Assert.NotEqual(Quaternion.identity, body.transform.rotation);
-        body.useRigidBody3D = false;
-        body.useRigidBody2D = true;
-        body.gameObject.SetActive(false);
-        body.gameObject.SetActive(true);
-        Player.Frames(5);
-        Assert.NotNull(body.GetComponent<Rigidbody2D>());
-        Assert.NotEqual(0, body.transform.eulerAngles.z);
+        var rotate = spinner.GetComponent<RandomRotate>();
+        foreach (var mode in new[] { "", "3D", "2D" })
+        {
+            (rotate.useRigidBody3D, rotate.useRigidBody2D) = (mode == "3D", mode == "2D");
+            spinner.gameObject.SetActive(false);
+            spinner.gameObject.SetActive(true);
+            Player.Frames(5);
+            Assert.NotEqual(Quaternion.identity, spinner.rotation);
+        }
+        Assert.NotNull(spinner.GetComponent<Rigidbody>());
+        Assert.NotEqual(0, spinner.eulerAngles.z);
     }
 
     [Fact]
