@@ -69,8 +69,7 @@ public class MenuTests
         Assert.Equal(0, PlayerPrefs.GetInt("music_on", 1));
         Assert.Equal("music off", music.GetComponent<Image>().sprite.name);
         Assert.True(music.GetComponent<AudioSource>().mute);
-        SceneManager.LoadScene("Simulation");
-        Player.Frames(30);
+        Game.Load();
         Assert.True(CameraController.instance.GetComponent<AudioSource>().mute);
         Game.Run("music on");
         Assert.False(music.GetComponent<AudioSource>().mute);

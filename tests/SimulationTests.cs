@@ -51,7 +51,7 @@ public class SimulationTests
             UnityEngine.Object.FindObjectOfType<SatteliteMover>().planetPrefabs.RemoveAll(p => p.name == "Pluto");
         });
         UnityEngine.SceneManagement.SceneManager.LoadScene(2);
-        Player.Frames(30);
+        for (int i = 0; i < 600 && !Game.Log().Contains("cannot spawn"); i++) Player.Frame();
         Assert.Contains("cannot spawn pluto", Game.Log());
         Assert.Null(CameraController.instance.planetToLockon);
     }
