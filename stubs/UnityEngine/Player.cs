@@ -108,7 +108,7 @@ namespace UnityEngine
         /// <summary>Wakes, or disables and stops, the object and the children that follow it.</summary>
         internal static void Activate(GameObject go, bool on)
         {
-            foreach (var o in objects.Where(o => Follows(o, go)).ToList())
+            foreach (var o in objects.Where(o => Under(o, go, true)).ToList())
                 foreach (var b in o.components.OfType<Behaviour>().ToList())
                 {
                     if (on) { Wake(b); continue; }
@@ -117,12 +117,13 @@ namespace UnityEngine
                 }
         }
 
-        static bool Follows(GameObject o, GameObject root)
+        /// <summary>The object is the root or below it; with activeOnly, active on the way up.</summary>
+        static bool Under(GameObject o, GameObject root, bool activeOnly)
         {
             for (var t = o.transform; t != null; t = t.parent)
             {
                 if (t.gameObject == root) return true;
-                if (!t.gameObject.active) return false;
+                if (activeOnly && !t.gameObject.active) return false;
             }
             return false;
         }
@@ -145,19 +146,13 @@ namespace UnityEngine
 
         internal static void Destroy(GameObject go)
         {
-            foreach (var o in objects.Where(o => o == go || IsChild(o, go)).ToList())
+            foreach (var o in objects.Where(o => Under(o, go, false)).ToList())
             {
                 foreach (var m in o.components.OfType<MonoBehaviour>()) StopRoutines(m);
                 foreach (var c in o.components) c.destroyed = true;
                 o.destroyed = true;
                 objects.Remove(o);
             }
-        }
-
-        static bool IsChild(GameObject o, GameObject root)
-        {
-            for (var t = o.transform.parent; t != null; t = t.parent) if (t.gameObject == root) return true;
-            return false;
         }
 
         internal static void Load(int index, LoadSceneMode mode)
