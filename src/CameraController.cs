@@ -50,8 +50,9 @@ public class CameraController : MonoBehaviour
     public void ReceiveInput(Vector2 input)
     {
         Debug.Log("receiving input");
-        rotation += Vector3.up * input.x / Time.timeScale * 600;
-        rotation += Vector3.left * input.y / Time.timeScale * -300;
+        // A drag while paused (time scale 0) turns the camera as at normal speed.
+        rotation += Vector3.up * input.x / Mathf.Max(Time.timeScale, 1) * 600;
+        rotation += Vector3.left * input.y / Mathf.Max(Time.timeScale, 1) * -300;
         rotation = new Vector3(Mathf.Clamp(rotation.x, -80, 80), rotation.y, rotation.z);
 
     }

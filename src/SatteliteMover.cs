@@ -115,10 +115,10 @@ public class SatteliteMover : MonoBehaviour
 
     public IEnumerator RequestPlanetaryData(DateTime date, Action<PlanetData> callback)
     {
-        // Joins the date and the 24-hour time with a literal plus sign.
-        var formatteddate = string.Format("{0:yyyy-MM-dd+H:mm}", date);
+        // Joins the date and the 12-hour time, with am or pm, with a literal plus sign.
+        var formatteddate = string.Format("{0:yyyy-MM-dd+h:mm}", date) + (date.Hour < 12 ? "am" : "pm");
         Debug.Log(formatteddate);
-        var url = "http://www.astro-phys.com/api/de406/states?date=" + formatteddate + "am&bodies=mercury,venus,earth,mars,jupiter,saturn,uranus,neptune,pluto";
+        var url = "http://www.astro-phys.com/api/de406/states?date=" + formatteddate + "&bodies=mercury,venus,earth,mars,jupiter,saturn,uranus,neptune,pluto";
         var www = new WWW(url);
         yield return www;
         // On a request error, the bundled data is used instead, so the scene still loads.
@@ -146,9 +146,12 @@ public class SatteliteMover : MonoBehaviour
             planetdata.planets.ForEach(p => p.Position = Quaternion.Euler(transform.eulerAngles) * p.Position*2e-06f);
             planetdata.planets.ForEach(p => p.Velocity = Quaternion.Euler(transform.eulerAngles) * p.Velocity*1.28e-06f);
         }
-        catch (Exception)
+        catch (Exception e)
         {
-
+            // A reply that cannot be converted is dropped for the bundled data, as on a request error.
+            StartCoroutine(RequestPlanetaryDataDebug(date, callback));
+            Debug.LogError(e);
+            yield break;
         }
 
         // The sun is added at the origin and at rest. Its mass comes from the static data.

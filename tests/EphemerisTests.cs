@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,12 @@ public class EphemerisTests
             Assert.InRange(Vector3.Distance(earth.transform.position, Game.Body("sun").rigidbody.transform.position), 290, 305);
             Assert.InRange(earth.velocity.magnitude, 3.2f, 3.4f);
             Assert.InRange(earth.transform.position.y, -0.5f, 0.5f);
+
+            PlanetData afternoon = null;
+            SatteliteMover.instance.StartCoroutine(SatteliteMover.instance.RequestPlanetaryData(new DateTime(2026, 12, 14, 15, 30, 0), data => afternoon = data));
+            for (int i = 0; i < 600 && afternoon == null; i++) Player.Frame();
+            Assert.DoesNotContain("Error", Game.Log());
+            Assert.Equal(2461389.1458, afternoon.date, 4);
         }
         finally { service.StopAsync().GetAwaiter().GetResult(); }
     }

@@ -87,6 +87,10 @@ public class SimulationTests
         Assert.True(Vector3.Distance(before, camera.position - earth.position) < 0.5f);
         Game.Run("touch 100 100 began", "touch 400 100 moved", "frames 30");
         Assert.True(Vector3.Distance(before, camera.position - earth.position) > 1);
+
+        before = camera.position - earth.position;
+        Game.Run("pause", "touch 100 100 began", "touch 400 100 moved", "resume", "frames 30");
+        Assert.InRange(Vector3.Distance(before, camera.position - earth.position), 1, 100);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Replaces the online ephemeris service that SatteliteMover.RequestPlanetaryData asks for today's
-// states. GET /api/de406/states?date=yyyy-MM-dd H:mm[am|pm]&bodies=a,b,... answers, for each body,
+// states. GET /api/de406/states?date=yyyy-MM-dd h:mm{am|pm}&bodies=a,b,... answers, for each body,
 // its heliocentric ecliptic position in km and velocity in km/day, computed from the published
 // mean orbital elements (J2000 ecliptic) and their rates per century, solving Kepler's equation.
 using System.Globalization;
@@ -37,7 +37,7 @@ public static class Ephemeris
         var app = WebApplication.CreateBuilder(args).Build();
         app.MapGet("/api/de406/states", (string date, string bodies) =>
         {
-            var when = DateTime.ParseExact(date.TrimEnd('a', 'p', 'm'), "yyyy-MM-dd H:mm", CultureInfo.InvariantCulture);
+            var when = DateTime.ParseExact(date, "yyyy-MM-dd h:mmtt", CultureInfo.InvariantCulture);
             double jd = 2451545.0 + (when - new DateTime(2000, 1, 1, 12, 0, 0)).TotalDays;
             var results = bodies.Split(',').Where(elements.ContainsKey).Select(body =>
             {
