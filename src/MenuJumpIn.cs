@@ -66,13 +66,14 @@ public class MenuJumpIn : MonoBehaviour {
 				break;
 		}
 		if (audioPitchFollowEffect && playAudio) {
+			toFadeMethod -= PitchEffect;
 			toFadeMethod += PitchEffect;
 		}
 		StartCoroutine("Effect");
 	}
 
 	IEnumerator Effect() {
-		Vector2 origScale = transform.localScale;
+		Vector3 origScale = transform.localScale;
 		float time = 0;
 		if (playAudio) {
 			PlayStartAudio();
@@ -81,7 +82,7 @@ public class MenuJumpIn : MonoBehaviour {
 			toFadeMethod(time);
 			// LerpUnclamped lets curve values above 1 overshoot the original scale, which gives
 			// the springy pop. At time 0 the scale is zero.
-			this.transform.localScale = Vector2.LerpUnclamped(Vector2.zero, origScale, ac.Evaluate(time));
+			this.transform.localScale = Vector3.LerpUnclamped(Vector3.zero, origScale, ac.Evaluate(time));
 			// Speed divides the duration. For example, speed 2 finishes in about half a second.
 			time += Time.deltaTime * speed;
 			yield return new WaitForEndOfFrame();

@@ -21,7 +21,7 @@ public class RandomRotate : MonoBehaviour
         }
     }
 
-    private void Start()
+    private void Awake()
     {
         originalRotation = transform.rotation;
     }

@@ -11,7 +11,7 @@ public class ScreenCopy : MonoBehaviour
     {
         // Saves under the data path's screenshots folder; captures taken within the same second
         // get the same file name.
-        ScreenCapture.CaptureScreenshot(Application.dataPath + "/screenshots/" + SceneManager.GetActiveScene().name + "  -   " + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".png");
+        ScreenCapture.CaptureScreenshot(Application.dataPath + "/screenshots/" + SceneManager.GetActiveScene().name + "  -   " + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".png", superSizeResolution);
 
         Debug.Log(Application.dataPath + "/screenshots/" + SceneManager.GetActiveScene().name + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".png");
 

@@ -142,12 +142,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Nothing is rendered: the file is a blank 1x1 PNG.</summary>
+    /// <summary>Nothing is rendered: the file is a blank 1x1 PNG, whatever the supersize.</summary>
     public static class ScreenCapture
     {
         static readonly byte[] blankPng = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
-        public static void CaptureScreenshot(string filename)
+        public static void CaptureScreenshot(string filename, int superSize)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(filename));
             File.WriteAllBytes(filename, blankPng);
