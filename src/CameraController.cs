@@ -23,7 +23,7 @@ public class CameraController : MonoBehaviour
         UpdateCamera();
 
     }
-    public void invoke()
+    public void LockOnStartingPlanet()
     {
         // First throws if no body has startingPlanetName, so call this only after the bodies are
         // spawned.

@@ -25,7 +25,7 @@ public class GameController : MonoBehaviour
     }
     public void Init()
     {
-        CameraController.instance.invoke();
+        CameraController.instance.LockOnStartingPlanet();
         // Music defaults to on (1) when no preference is stored.
         CameraController.instance.GetComponent<AudioSource>().mute = !Convert.ToBoolean(PlayerPrefs.GetInt("music_on", 1));
         Refresh();

@@ -88,9 +88,9 @@ public class SatteliteMover : MonoBehaviour
             Debug.Log(planet.name);
             // The prefab is matched by its lowercased name, so planet names must be lowercase.
             // First throws otherwise.
-            var prefab = GameObject.Instantiate(planetPrefabs.First(x => x.name.ToLower() == planet.name), planet.Position, rotation, transform);
-            prefab.transform.position = planet.Position;
-            planet.rigidbody = prefab.GetComponent<Rigidbody>();
+            var obj = GameObject.Instantiate(planetPrefabs.First(x => x.name.ToLower() == planet.name), planet.Position, rotation, transform);
+            obj.transform.position = planet.Position;
+            planet.rigidbody = obj.GetComponent<Rigidbody>();
 
             planet.rigidbody.velocity = planet.Velocity;
             planet.rigidbody.mass = planet.mass;

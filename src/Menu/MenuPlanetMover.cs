@@ -21,11 +21,11 @@ namespace Menu
         Quaternion startRot;
         public List<MenuChild> children;
 
-        float _random_seed;
+        float randomPhase;
         void Start()
         {
             // A random phase, so each run starts with the children at different angles.
-            _random_seed = UnityEngine.Random.Range(0f, 1000f);
+            randomPhase = UnityEngine.Random.Range(0f, 1000f);
             startRot = root.transform.rotation;
 
             foreach (var child in children)
@@ -40,7 +40,7 @@ namespace Menu
             {
                 // Dividing by dist makes farther children orbit slower. For example, dist 10 gives
                 // 2 degrees per second.
-                child.gObject.transform.position = Quaternion.Euler(0,(Time.time*20 + _random_seed) / child.dist % 360, 0) * Vector3.back * child.dist + root.transform.position;
+                child.gObject.transform.position = Quaternion.Euler(0,(Time.time*20 + randomPhase) / child.dist % 360, 0) * Vector3.back * child.dist + root.transform.position;
                 // Spin is applied from the saved start rotation, so it does not accumulate.
                 child.gObject.transform.rotation = child.startRot * Quaternion.Euler(child.angularRot * Time.time);
             }
