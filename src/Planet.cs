@@ -59,7 +59,7 @@ public class Planet
     {
         // Fourth root of mass divided by about 0.127. Mass 1 gives a scale of about 1.68, and 16
         // times the mass doubles the scale.
-        rigidbody.transform.localScale = Vector3.one * Mathf.Sqrt(Mathf.Sqrt(mass / ((4f / Mathf.Pow(3f, Mathf.PI)))));
+        rigidbody.transform.localScale = Vector3.one * Mathf.Sqrt(Mathf.Sqrt(mass / (4f / Mathf.Pow(3f, Mathf.PI))));
     }
 
 }

@@ -11,14 +11,11 @@ public class TimeStepSetter : MonoBehaviour {
     public void ChangePhysicsTimeScale(float physicsTimeScale)
     {
         // Larger values shorten the physics step: 1 gives 1/50 s and 5 gives 1/250 s.
-        physicsTimeScale = 1 / (physicsTimeScale * 50);
-
-        Time.fixedDeltaTime = physicsTimeScale;
+        Time.fixedDeltaTime = 1 / (physicsTimeScale * 50);
     }
     public void ChangePhysicsTimeScaleNormalized(float physicsTimeScale)
     {
         // Maps 0..1 to 1..5, so the step goes from 0.02 s down to 0.004 s.
-        physicsTimeScale = 1 + physicsTimeScale * 4;
-        ChangePhysicsTimeScale(physicsTimeScale);
+        ChangePhysicsTimeScale(1 + physicsTimeScale * 4);
     }
 }
