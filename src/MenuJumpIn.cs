@@ -116,9 +116,9 @@ public class MenuJumpIn : MonoBehaviour {
 	private void InvokeNextEffect() {
 		StopAllCoroutines();
 		if (toInvokeAfterIteration != null && toInvokeAfterIteration.Length > 0) {
-			foreach (GameObject i in toInvokeAfterIteration) {
-				i.SetActive(true);
-				i.SendMessage("StartEffect", SendMessageOptions.DontRequireReceiver);
+			foreach (GameObject next in toInvokeAfterIteration) {
+				next.SetActive(true);
+				next.SendMessage("StartEffect", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
